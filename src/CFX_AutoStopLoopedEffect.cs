@@ -1,0 +1,34 @@
+using UnityEngine;
+
+[RequireComponent(typeof(ParticleSystem))]
+public class CFX_AutoStopLoopedEffect : MonoBehaviour
+{
+    public float effectDuration = 2.5f;
+
+    private float d;
+
+    private void OnEnable()
+    {
+        // Reset on enable so a pooled or reactivated effect runs its full duration again.
+        this.d = this.effectDuration;
+    }
+
+    private void Update()
+    {
+        if (this.d > 0f)
+        {
+            this.d -= Time.deltaTime;
+            if (this.d <= 0f)
+            {
+                // Stop(true) also stops child systems and lets live particles fade out. d is then
+                // at or below 0, so this runs only once per enable.
+                base.GetComponent<ParticleSystem>().Stop(true);
+                CFX_Demo_Translate component = base.gameObject.GetComponent<CFX_Demo_Translate>();
+                if (component != null)
+                {
+                    component.enabled = false;
+                }
+            }
+        }
+    }
+}

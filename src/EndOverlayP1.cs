@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// End-of-round overlay component with no behaviour yet.
+/// </summary>
+public class EndOverlayP1 : MonoBehaviour {
+}

@@ -1,0 +1,16 @@
+using UnityEngine;
+
+public class EnemyController : MonoBehaviour
+{
+	void Start()
+	{
+
+	}
+
+	void Update()
+	{
+
+	}
+
+
+}

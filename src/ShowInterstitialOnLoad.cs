@@ -1,0 +1,7 @@
+using UnityEngine;
+using UnityEngine.Advertisements;
+
+/// <summary>
+/// Empty component, so attaching it adds no behaviour yet.
+/// </summary>
+public class ShowInterstitialOnLoad : MonoBehaviour {}
