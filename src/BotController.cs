@@ -125,6 +125,7 @@ public class BotController : Character
 
     private void Update()
     {
+        float lastHp = m_lastHp; // base.Update sets m_lastHp to MyHp
         base.Update();
 
         if (!m_isInitialized)
@@ -280,7 +281,7 @@ public class BotController : Character
 
         // A hit may switch the target to the attacker, under conditions like those used for
         // re-targeting.
-        if (m_lastHp != MyHp)
+        if (lastHp > MyHp)
         {
             if (MyLastAttacker != null)
             {
@@ -289,8 +290,11 @@ public class BotController : Character
                     CurrentTarget = MyLastAttacker;
                 }
             }
+        }
 
-            m_lastHp = MyHp;
+        if (CurrentTarget)
+        {
+            Physics.Raycast(BulletOrigin.position, CurrentTarget.BulletOrigin.position - BulletOrigin.position, out SightHit, Mathf.Infinity, -1);
         }
 
         // CanSeeTarget climbs 1 per second toward 1 + m_AggroDuration while the sight hit is a
@@ -506,15 +510,48 @@ public class BotController : Character
 
     private BotItemOfInterest Grab_Objective(pickupType Type)
     {
-        int counter = 0;
+        float closestDistance = Mathf.Infinity;
 
         BotItemOfInterest returnRef = null;
+
+        foreach (BotItemOfInterest item in FindObjectsOfType(typeof(BotItemOfInterest)))
+        {
+            float dist = TOOLS.DistanceSqrMagnitude(m_transform.position, item.transform.position);
+            if (item.Active && item.Class == Type && dist < closestDistance)
+            {
+                returnRef = item;
+                closestDistance = dist;
+            }
+        }
+
+        if (returnRef != null)
+        {
+            SetDestination(returnRef.transform.position);
+        }
 
         return returnRef;
     }
 
+    /// <summary>
+    /// Of the weapons with ammo, takes the one with the best ShopItem.Priority (lowest number).
+    /// </summary>
     private void GetHighestPriorityWeapon()
     {
+        int best = -1;
+
+        for (int i = 0; i < MyWeapons.Count; i++)
+        {
+            ShopItem item = MyWeapons[i].GetComponent<ShopItem>();
+            if (item && MyWeapons[i].HasSufficientAmmo() && (best < 0 || item.Priority < MyWeapons[best].GetComponent<ShopItem>().Priority))
+            {
+                best = i;
+            }
+        }
+
+        if (best >= 0)
+        {
+            SetCurrentWeapon(best);
+        }
     }
 
     public override void OnDeath()

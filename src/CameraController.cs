@@ -64,6 +64,7 @@ public class CameraController : MonoBehaviour
         if (!m_spectatedPlayer)
             return;
 
+        m_inputLook = Vector3.zero;
         if ((GAME.instance.AllowInput) && (GAME.instance.CurrentState == GameState.Playing))
         {
             m_inputLook = new Vector3(ControlManager.instance.getLookAxis().x, ControlManager.instance.getLookAxis().y, 0);
@@ -82,8 +83,8 @@ public class CameraController : MonoBehaviour
             return;
         
         m_aimDamping = m_spectatedPlayer.GetCurrentWeapon().mIsSniping ? 0.5f : 1f;
-        m_cameraRotationH = Mathf.Lerp(m_cameraRotationH, ControlManager.instance.mLookAxis.x, Time.deltaTime * 10f);
-        m_cameraRotationV = Mathf.Lerp(m_cameraRotationV, -ControlManager.instance.mLookAxis.y, Time.deltaTime * 10f);
+        m_cameraRotationH = Mathf.Lerp(m_cameraRotationH, m_inputLook.x, Time.deltaTime * 10f);
+        m_cameraRotationV = Mathf.Lerp(m_cameraRotationV, -m_inputLook.y, Time.deltaTime * 10f);
 
         mTransform.Rotate((mCameraSensitivity * m_cameraRotationV * SETTINGS.instance.LookSensitity * m_crosshairStickiness * m_aimDamping) * Time.deltaTime, (mCameraSensitivity * m_cameraRotationH * SETTINGS.instance.LookSensitity * m_crosshairStickiness * m_aimDamping) * Time.deltaTime, 0);
         m_transform.eulerAngles = new Vector3(mTransform.eulerAngles.x, mTransform.eulerAngles.y, 0);
@@ -279,7 +280,7 @@ public class CameraController : MonoBehaviour
     public void OnSpawned(Vector3 eulers)
     {
         mTransform.eulerAngles = eulers;
-        m_cameraRotationH = eulers.y;
-        m_cameraRotationV = eulers.x;
+        m_cameraRotationH = 0;
+        m_cameraRotationV = 0;
     }
 }

@@ -136,6 +136,9 @@ public class Character : Damageable {
         {
             if (m_spineTransform)
             {
+                // Pitches the spine about the body's right axis toward the crosshair.
+                CalculateSpineTilt();
+                m_spineTransform.Rotate(m_spineTransform.InverseTransformDirection(m_transform.right), m_currentSpineTilt);
             }
         }
     }
@@ -378,7 +381,7 @@ public class Character : Damageable {
         CurrentWeaponIndex = 0;
         
         MyHp = mAvatar.MaxHP;
-        m_lasthealth = MyHp;
+        m_lastHp = MyHp;
         
         MyWeapons[CurrentWeaponIndex].Select();
 

@@ -93,7 +93,7 @@ public class Damageable : Photon.MonoBehaviour
             Damageable attacker = attackerView.GetComponent<Damageable>();
             m_lastAttacker = attacker;
 
-            float clampedDamage = MyHp <= dmg ? dmg - MyHp : dmg;
+            float clampedDamage = MyHp <= dmg ? MyHp : dmg;
             attackerView.RPC("rpcConfirmHit", attackerView.owner, clampedDamage / 10);
         }
         m_Hp -= dmg;

@@ -24,7 +24,7 @@ public class LocalKillLog : MonoBehaviour
     public void AddLog(string msg, int score)
     {
         // limit number of logs
-        if (m_activeLogs.Count > MaxMessages)
+        if (m_activeLogs.Count >= MaxMessages)
         {
             Destroy(m_activeLogs[0]);
             m_activeLogs.RemoveAt(0);

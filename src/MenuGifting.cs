@@ -93,12 +93,12 @@ public class MenuGifting : MonoBehaviour
         if (claimedPrizes == 1)                 // free weapon!
         {
             SetRewardTime(TestMode ? 0 : 5);   
-            MenuMethods.instance.CreateUi(uiWeaponReward);
+            MenuManager.instance.CreateUi(uiWeaponReward);
         }
         else if (claimedPrizes == 2)            // free character!
         {
             SetRewardTime(TestMode ? 0 : 30);   
-            MenuMethods.instance.CreateUi(uiCharacterReward);
+            MenuManager.instance.CreateUi(uiCharacterReward);
         }
         else
         {
@@ -110,7 +110,7 @@ public class MenuGifting : MonoBehaviour
             }
             else
             {
-                MenuMethods.instance.CreateUi(Random.Range(0, 100) <= 50 ? uiWeaponReward : uiCharacterReward); //mix of weapon/character
+                MenuManager.instance.CreateUi(Random.Range(0, 100) <= 50 ? uiWeaponReward : uiCharacterReward); //mix of weapon/character
             }
         }
 		

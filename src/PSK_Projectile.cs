@@ -109,6 +109,7 @@ public class PSK_Projectile : Photon.MonoBehaviour
             // so a reused pooled instance skips these lookups.
             m_particleSystem = GetComponentInChildren<ParticleSystem>();
             m_trailRenderer = GetComponentInChildren<TrailRenderer>();
+            m_lineRenderer = GetComponentInChildren<LineRenderer>();
 
             //If this has an AOE Damage component, get a reference to it
             m_areaOfEffectDamage = GetComponent<PSK_AreaOfEffectDamage>();

@@ -23,7 +23,7 @@ public class RemoteKillLog : MonoBehaviour
     public void AddLog(string msg)
     {
         // limit number of logs
-        if (m_activeLogs.Count > MaxMessages)
+        if (m_activeLogs.Count >= MaxMessages)
         {
             Destroy(m_activeLogs[0]);
             m_activeLogs.RemoveAt(0);

@@ -192,7 +192,7 @@ public class UiHowToPlay : MonoBehaviour
         while (!m_inputSkipped)
             yield return null;
 
-        StartCoroutine("HTP_Move");
+        StartCoroutine("HTP_Enemy");
     }
 
     IEnumerator HTP_Enemy()
@@ -317,7 +317,7 @@ public class UiHowToPlay : MonoBehaviour
         for (int i = 0; i < count; ++i)
         {
             Transform spawnpoint = mSpawnSpots[i];
-            GameObject zombie = PhotonNetwork.Instantiate("Character Enemy", spawnpoint.position, spawnpoint.rotation, 0, new object[] {Random.Range(0, mZombies.Length), 0, 2 });
+            GameObject zombie = PhotonNetwork.Instantiate("Character Enemy", spawnpoint.position, spawnpoint.rotation, 0, new object[] {Random.Range(0, mZombies.Length), 0, (int)Team.Enemies });
             Character enemyCharacter = zombie.GetComponent<Character>();
             enemyCharacter.m_PresetSpawn = true;
             m_activeZombies.Add(zombie);

@@ -89,6 +89,7 @@ public class UiHudHitIndicator : MonoBehaviour {
 	/// </summary>
 	void Init () {
 		mTrans = transform;
+		rect = GetComponent<RectTransform>();
 		camera = Camera.main;
 
 		//cache localscale

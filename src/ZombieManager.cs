@@ -6,6 +6,7 @@ public class monsterWave
 {
 	public GameObject[] monster;                                               //Monster to spawn
 	public int maxMonsters = 3;                                                 //Maximum monsters to spawn  
+	public int TotalEnemies;                                                    //Enemies in the wave (SurvivalManager)
 }
 
 public class ZombieManager : MonoBehaviour 

@@ -32,9 +32,9 @@ namespace CustomJoystick
             for (var i = 1; i < directionalVectors.Length; i++)
             {
                 var dot = Vector3.Dot(inputVector, directionalVectors[i]);
-                // A direction is only replaced when its dot product is lower than the current
+                // A direction is only replaced when its dot product is higher than the current
                 // best.
-                if (dot >= bestDot)
+                if (dot <= bestDot)
                     continue;
 
                 bestDirection = directionalVectors[i];

@@ -1,0 +1,7 @@
+// The kinds of game mode (the order is fixed).
+public enum GameType
+{
+	Deathmatch,
+	Survival,
+	Solo
+}

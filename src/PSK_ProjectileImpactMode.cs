@@ -1,0 +1,5 @@
+public enum PSK_ProjectileImpactMode
+{
+    ATTACH,
+    DESTROY
+}

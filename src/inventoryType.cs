@@ -1,0 +1,6 @@
+// The kind of shop item.
+public enum inventoryType
+{
+	Character,
+	Weapon
+}
