@@ -55,6 +55,7 @@ public class GAME : MonoBehaviour
 
 	public void Play()
 	{
+		PhotonNetwork.playerName = PlayerPrefs.GetString("uName");
 		PhotonNetwork.offlineMode = true;						// connect (offline)
 		MenuManager.instance.ShowModeSelection();
 	}

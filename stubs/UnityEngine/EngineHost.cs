@@ -264,9 +264,26 @@ namespace UnityEngine
 				if (rc.m_Type0 != null && Array.Find(go.m_Components.ToArray(), rc.m_Type0.IsInstanceOfType) == null) AddComponent(go, rc.m_Type0);
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.m_GameObject = go;
+			SerializedDefaults(c);
 			go.m_Components.Add(c);
 			if (c is Behaviour b && go.activeInHierarchy) Wake(b);
 			return c;
+		}
+
+		// As Unity's serializer does: a game type's serialized string, array, list, curve or [Serializable] class is never null.
+		static void SerializedDefaults(object c)
+		{
+			for (Type t = c.GetType(); t != null && t.Assembly != typeof(Object).Assembly; t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+				{
+					Type ft = f.FieldType;
+					if (f.IsInitOnly || !(f.IsPublic || f.IsDefined(typeof(SerializeField), false)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.GetValue(c) != null) continue;
+					if (ft == typeof(string)) f.SetValue(c, "");
+					else if (ft.IsArray) f.SetValue(c, Array.CreateInstance(ft.GetElementType(), 0));
+					else if (ft == typeof(AnimationCurve)) f.SetValue(c, new AnimationCurve());
+					else if ((ft.IsGenericType && ft.GetGenericTypeDefinition() == typeof(List<>))
+						|| (ft.IsClass && ft.IsDefined(typeof(SerializableAttribute), false) && ft.Assembly == c.GetType().Assembly)) f.SetValue(c, Activator.CreateInstance(ft, true));
+				}
 		}
 
 		static Transform SwapTransform(GameObject go, Type type)

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AI: the whole world is walkable and agents go straight to their destination.
+// Stand-in for UnityEngine.AI: the NavMesh is the whole ground plane y = 0, and agents go straight to their destination.
 namespace UnityEngine.AI
 {
 	public struct NavMeshHit
@@ -10,8 +10,8 @@ namespace UnityEngine.AI
 	{
 		public static bool SamplePosition(Vector3 sourcePosition, out NavMeshHit hit, float maxDistance, int areaMask)
 		{
-			hit = new NavMeshHit { position = sourcePosition };
-			return true;
+			hit = new NavMeshHit { position = new Vector3(sourcePosition.x, 0, sourcePosition.z) };
+			return Mathf.Abs(sourcePosition.y) <= maxDistance;
 		}
 	}
 
