@@ -23,7 +23,8 @@ public class ControlManager : MonoBehaviour
 
     void Awake()
     {
-        instance = this;
+        if (instance == null)   // a second GAME object destroys itself
+            instance = this;
     }
 
     void Update()

@@ -38,7 +38,7 @@ public class CurveTo : MonoBehaviour {
 	{
 		float Perc = 0f;
 		Vector3 endPos = Vector3.zero;
-		while (Perc < Duration)
+		while (Perc < 1)
 		{
 			float timeSinceStarted = Time.time - _lerpStartTime;
 			Perc = (timeSinceStarted / Duration);

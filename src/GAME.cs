@@ -36,6 +36,7 @@ public class GAME : MonoBehaviour
 
 		instance = this;
 		DontDestroyOnLoad(gameObject);
+		CurrentMode = Modes[0];								// until a mode is chosen
 	}
 
 	public GameMode GetGameMode(int index)

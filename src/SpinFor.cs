@@ -33,7 +33,7 @@ public class SpinFor : MonoBehaviour {
 			float Perc = 0f;
 			float accel = 0f;
 			float accelPerc = 0f;
-			while (Perc < Duration || loop)
+			while (Perc < 1 || loop)
 			{
 				float timeSinceStarted = Time.time - _lerpStartTime;				
 				Perc = (timeSinceStarted / Duration);

@@ -1,8 +1,9 @@
 using UnityEngine;
 
 /// <summary>
-/// A held weapon under the avatar's hand. It fires on its owner's client while TriggerPressed and
-/// replays each shot on every client through the owner's RPCs. A shop preview copy has no owner.
+/// A held weapon under the avatar's hand. It fires on its owner's client while TriggerPressed, until
+/// the match ends, and replays each shot on every client through the owner's RPCs. A shop preview
+/// copy has no owner.
 /// </summary>
 public class Weapon : MonoBehaviour
 {
@@ -50,7 +51,7 @@ public class Weapon : MonoBehaviour
     void Update()
     {
         Character o = Owner;
-        if (!o || !o.photonView.isMine || o.MyHp <= 0 || !TriggerPressed || m_reloading || Time.time < m_nextFireTime)
+        if (!o || !o.photonView.isMine || o.MyHp <= 0 || !TriggerPressed || m_reloading || Time.time < m_nextFireTime || GAME.instance.CurrentState == GameState.End)
             return;
 
         if (AmmoInClip <= 0)

@@ -209,7 +209,7 @@ public static class World
 		go.SetActive(true);
 	}
 
-	static void ArenaScene()
+	public static void ArenaScene()
 	{
 		GameObject go = Make("Arena");
 		go.AddComponent<GameManager>().SpawnPoints = new[] { Make("Spawn", go).transform };
