@@ -85,19 +85,27 @@ public class BotTests : GameTest
 		SurvivalManager.instance.enabled = false;
 		Weapon spare = Gun("Spare", 2), best = Gun("Best", 1);
 		INVENTORY.instance.Weapons = new[] { spare.gameObject, best.gameObject };
+		pickupScript health = null;
 		foreach (var (x, type, active) in new[] { (6f, pickupType.Health, true), (4f, pickupType.Health, false), (2f, pickupType.Weapon, true), (-20f, pickupType.Health, true) })
 		{
 			BotItemOfInterest item = World.Make("Item", null, x, 0, 10).AddComponent<BotItemOfInterest>();
 			item.Class = type;
 			item.Active = active;
+			if (x == 6)
+			{
+				health = item.gameObject.AddComponent<pickupScript>();
+				item.gameObject.AddComponent<SphereCollider>().isTrigger = true;
+			}
 			item.gameObject.SetActive(true);
 		}
 		BotController bot = Bot("Character Bot", 0, 10, Team.Survivors);
 		Assert.Equal(1, bot.CurrentWeaponIndex);
 
+		// Only the nearest active health item heals: walking into it takes it.
 		bot.SetHp(40);
 		EngineHost.Run(2);
-		Assert.True(Vector3.Distance(bot.transform.position, new Vector3(6, 0, 10)) < 0.5f);
+		Assert.Equal(bot.MaxHP, bot.MyHp);
+		Assert.False(health.gameObject.activeSelf);
 		bot.MyWeapons[1].AmmoInClip = 0;
 		EngineHost.Run(5);
 		Assert.Equal(0, bot.CurrentWeaponIndex);
