@@ -20,8 +20,7 @@ public class PlayerController : Character
         if (photonView.isMine)
         {
             // ZombieManager's receiver is private and takes the player, so it is sent by name.
-            foreach (GameObject go in FindObjectsOfType(typeof(GameObject)))
-                go.SendMessage("OnPlayerStart", this, SendMessageOptions.DontRequireReceiver);
+            TOOLS.CallMethodOnAll("OnPlayerStart", this);
         }
     }
 

@@ -32,12 +32,12 @@ public static class TOOLS
 		return null;
 	}
 
-	public static void CallMethodOnAll(string method)
+	public static void CallMethodOnAll(string method, object value = null)
 	{
 		foreach (GameObject go in Object.FindObjectsOfType(typeof(GameObject)))
 		{
 			if (go != null)
-				go.SendMessage(method, SendMessageOptions.DontRequireReceiver);
+				go.SendMessage(method, value, SendMessageOptions.DontRequireReceiver);
 		}
 	}
 }

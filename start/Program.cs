@@ -9,9 +9,11 @@ public static class Program
 {
 	static Dictionary<Character, float> m_reloads = new Dictionary<Character, float>();
 
-	static T Find<T>() where T : Object
+	// The first live object of that type, or null.
+	public static T Find<T>() where T : Object
 	{
-		return ((T[])Object.FindObjectsOfType(typeof(T)))[0];
+		T[] all = (T[])Object.FindObjectsOfType(typeof(T));
+		return all.Length > 0 ? all[0] : null;
 	}
 
 	// The player turns the camera toward the nearest living enemy. After the frame, the reload clip's

@@ -61,12 +61,12 @@ public class CombatTests : GameTest
 		EngineHost.SetButton("Fire1", true);
 		EngineHost.Frame();
 		EngineHost.SetButton("Fire1", false);
-		GameObject bullet = Find<PSK_Projectile>().gameObject;
+		GameObject bullet = Program.Find<PSK_Projectile>().gameObject;
 		EngineHost.Run(0.2f);
 		Assert.Equal(80, zombie.MyHp);
 		Assert.False(bullet.activeSelf);
 		player.SendMessage("animTriggerWeapon");
-		Assert.Same(bullet, Find<PSK_Projectile>().gameObject);
+		Assert.Same(bullet, Program.Find<PSK_Projectile>().gameObject);
 	}
 
 	[Fact]
@@ -75,7 +75,7 @@ public class CombatTests : GameTest
 		PlayerController player = Shooter();
 		Projectile<PSK_RaycastProjectile>("Slug", Surface("Blood", 0.5f), Surface("Respawn", 0, 1));
 		player.SendMessage("animTriggerWeapon");
-		PSK_Projectile slug = Find<PSK_Projectile>();
+		PSK_Projectile slug = Program.Find<PSK_Projectile>();
 		LineRenderer line = slug.GetComponentInChildren<LineRenderer>();
 		EngineHost.Run(0.5f);
 		Assert.True(slug.transform.position.z > 40);
@@ -111,7 +111,7 @@ public class CombatTests : GameTest
 		player.SendMessage("animTriggerWeapon");
 		EngineHost.Run(0.2f);
 		Assert.Equal(new[] { 80f, 80f, 100f }, new[] { hit.MyHp, beside.MyHp, away.MyHp });
-		vfx_Particle boom = Find<vfx_Particle>();
+		vfx_Particle boom = Program.Find<vfx_Particle>();
 		Assert.True(Vector3.Distance(boom.transform.position, hit.transform.position) < 2);
 		EngineHost.Run(1);
 		Assert.False(boom.gameObject.activeSelf);
@@ -124,7 +124,7 @@ public class CombatTests : GameTest
 		BotController zombie = Zombie(0, 5);
 		Hit(player, zombie, 30);
 		Assert.Equal(70, player.MyHp);
-		Assert.Same(zombie.transform, Find<UiHudHitIndicator>().target);
+		Assert.Same(zombie.transform, Program.Find<UiHudHitIndicator>().target);
 		Hit(player, zombie, 100);
 		EngineHost.Frame();
 		Assert.False(player.GetCurrentWeapon().gameObject.activeSelf);
@@ -200,6 +200,6 @@ public class CombatTests : GameTest
 		Assert.True(!limb.isKinematic && limb.velocity.z > 0);
 		Assert.True(animated.mAvatar.transform.parent == null && animated.MyAnimator.playedState == "Fall");
 		Assert.True(exploding.mAvatar == null);
-		Assert.Equal(exploding.transform.position, Find<vfx_Particle>().transform.position);
+		Assert.Equal(exploding.transform.position, Program.Find<vfx_Particle>().transform.position);
 	}
 }

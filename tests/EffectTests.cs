@@ -52,7 +52,7 @@ public class EffectTests : GameTest
 		manager.SetActive(true);
 
 		vfx.createGlobalEffect("Spark", new Vector3(1, 2, 3), Vector3.zero);
-		GameObject spark = Find<vfx_Particle>().gameObject;
+		GameObject spark = Program.Find<vfx_Particle>().gameObject;
 		Assert.Equal(new Vector3(1, 2, 3), spark.transform.position);
 		Assert.True(spark.GetComponentInChildren<ParticleSystem>().isPlaying);
 		EngineHost.Run(0.6f);

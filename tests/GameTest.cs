@@ -30,10 +30,4 @@ public abstract class GameTest
 			EngineHost.Frame();
 		return PlayerController.instance;
 	}
-
-	protected static T Find<T>() where T : Object
-	{
-		T[] all = (T[])Object.FindObjectsOfType(typeof(T));
-		return all.Length > 0 ? all[0] : null;
-	}
 }

@@ -53,7 +53,7 @@ public class HudTests : GameTest
 
 		// A repeat hit by the same attacker refreshes its indicator; an expired one leaves the list.
 		Hit(p, enemy);
-		Assert.Equal(enemy.transform, Find<UiHudHitIndicator>().target);
+		Assert.Equal(enemy.transform, Program.Find<UiHudHitIndicator>().target);
 		EngineHost.Run(0.6f);
 		Hit(p, enemy);
 		Assert.Equal(1, Indicators());

@@ -41,7 +41,7 @@ public class MatchTests : GameTest
 		Assert.Equal("Soldier", player.mAvatar.CharacterName);
 		Assert.True(body.GetComponent<HitBox>() && body.CompareTag("Blood") && body.gameObject.layer == LayerMask.NameToLayer("HitBox"));
 		Assert.True(player.GetCurrentWeapon().gameObject.activeSelf);
-		Assert.NotNull(Find<UiCharacterTag>());
+		Assert.NotNull(Program.Find<UiCharacterTag>());
 		Assert.Same(player, GAME.instance.SpectatedCharacter);
 		EngineHost.Run(1);
 		Assert.True(Vector3.Distance(Camera.main.transform.position, player.MyCameraPivot.position) < 3);
@@ -117,7 +117,7 @@ public class MatchTests : GameTest
 		EngineHost.Run(0.1f);
 		Assert.Equal(1, player.mKills);
 		Assert.Equal(10.5f, player.mScore, 3);
-		Assert.True(Find<Crosshair>().HitMarker.activeSelf);
+		Assert.True(Program.Find<Crosshair>().HitMarker.activeSelf);
 		Assert.Contains(taunt, player.mAvatar.GetComponent<AudioSource>().played);
 		Assert.True(Logged("You <color=red>Defeated</color> Zombie"));
 
@@ -231,7 +231,7 @@ public class MatchTests : GameTest
 		EngineHost.Frame();
 		BotController zombie = Spawn<BotController>("Character Enemy", cam.position + cam.forward * 10);
 		Assert.Equal(zombie.photonView.viewID, player.MyCrosshairTargetID);
-		Assert.Same(zombie, Find<Crosshair>().CrosshairTarget);
+		Assert.Same(zombie, Program.Find<Crosshair>().CrosshairTarget);
 		float off = Vector3.Angle(cam.forward, zombie.BulletOrigin.position - cam.position);
 		EngineHost.Run(0.5f);
 		Assert.True(Vector3.Angle(cam.forward, zombie.BulletOrigin.position - cam.position) < off - 1);

@@ -36,7 +36,7 @@ public class MenuTests : GameTest
 	public void LoginRefusesShortNameAndPassword_SavesTheName_AndLetsAReturningUserIn()
 	{
 		MenuManager menu = Menu();
-		GeneralLogin login = Find<GeneralLogin>();
+		GeneralLogin login = Program.Find<GeneralLogin>();
 		InputField name = login.mNameInputField;
 		Assert.StartsWith("Guest", name.text);
 		INFO.instance.CensoredWords = new[] { "bad" };
@@ -64,7 +64,7 @@ public class MenuTests : GameTest
 		Assert.Equal(saved, menu.fieldName.text);
 
 		menu = Menu();
-		Assert.Null(Find<GeneralLogin>());
+		Assert.Null(Program.Find<GeneralLogin>());
 		Assert.Equal(saved, menu.fieldName.text);
 	}
 
@@ -72,7 +72,7 @@ public class MenuTests : GameTest
 	public void MenuSwitchesScreens_PlayShowsModes_BadNameIsRefused_PauseDisconnects()
 	{
 		MenuManager menu = Menu();
-		Find<GeneralLogin>().AttemptLogin();
+		Program.Find<GeneralLogin>().AttemptLogin();
 		string saved = PlayerPrefs.GetString("uName");
 		menu.GotoHome();
 		Assert.True(menu.uiHome.activeSelf && !menu.uiChars.activeSelf && !menu.uiPrize.activeSelf);
@@ -86,14 +86,14 @@ public class MenuTests : GameTest
 
 		ScreenIntermission.instance.Show("Loading");
 		menu.Play();
-		Assert.NotNull(Find<MenuChooseMode>());
+		Assert.NotNull(Program.Find<MenuChooseMode>());
 		Assert.False(ScreenIntermission.instance.Cover.activeSelf);
 		Assert.Equal(saved, PhotonNetwork.playerName);
 
 		menu.fieldName.text = "Al";
 		menu.OnUsernameSubmit(menu.fieldName);
 		Assert.Equal(saved, menu.fieldName.text);
-		Assert.Equal("INVALID NAME.", Find<SE_UI_Popup>().m_Title.text);
+		Assert.Equal("INVALID NAME.", Program.Find<SE_UI_Popup>().m_Title.text);
 		menu.fieldName.text = "Carol";
 		menu.OnUsernameSubmit(menu.fieldName);
 		Assert.Equal("Carol", PlayerPrefs.GetString("uName"));
@@ -231,7 +231,7 @@ public class MenuTests : GameTest
 		Assert.Contains(tip.tip.text, tip.Tips);
 
 		GAME.instance.ShowPopup("Title", "Text");
-		SE_UI_Popup popup = Find<SE_UI_Popup>();
+		SE_UI_Popup popup = Program.Find<SE_UI_Popup>();
 		Assert.Equal("Title", popup.m_Title.text);
 		Assert.Equal("Text", popup.m_Desc.text);
 		EngineHost.AddScene("Other", () => { });
@@ -244,7 +244,7 @@ public class MenuTests : GameTest
 		popup.CreateUi(World.Popup);
 		popup.Disable();
 		Assert.False(popup.gameObject.activeSelf);
-		SE_UI_Popup created = Find<SE_UI_Popup>();
+		SE_UI_Popup created = Program.Find<SE_UI_Popup>();
 		Assert.NotNull(created);
 		created.Destroy();
 		popup.Close();

@@ -77,7 +77,7 @@ public class OverlayTests : GameTest
 		Assert.False(o.refProgressBar.gameObject.activeSelf);
 		EngineHost.Run(3f);
 		Assert.False(o.refCountdown.gameObject.activeSelf);
-		Find<BotController>().SetHp(0);
+		Program.Find<BotController>().SetHp(0);
 		EngineHost.Run(0.05f);
 		Assert.Equal(0.5f, o.refProgressBar.uiFill.fillAmount);	// 1 of the wave's 2 left
 
@@ -101,7 +101,7 @@ public class OverlayTests : GameTest
 		EngineHost.Frame();
 		Assert.Equal(GameState.End, GAME.instance.CurrentState);
 		Assert.True(o == null);
-		Assert.NotNull(Find<EndOverlayP1>());
+		Assert.NotNull(Program.Find<EndOverlayP1>());
 	}
 
 	[Fact]
@@ -144,7 +144,7 @@ public class OverlayTests : GameTest
 		e.mScoreText = World.Add<Text>("Score", entry);
 		EngineHost.MakeAsset(entry);
 		PlayerList real = List<PlayerListReal>(entry), clone = List<PlayerListClone>(entry);
-		Character bot = Find<BotController>();
+		Character bot = Program.Find<BotController>();
 		bot.mKills = 50;
 		p.mKills = 20;
 		EngineHost.Run(0.2f);
