@@ -375,7 +375,7 @@ public class Character : Damageable {
 
         if (mAvatar.PresetWeapon)
         {
-            MyWeapons.Add(GetComponentInChildren<Weapon>());
+            MyWeapons.Add(GetComponentInChildren<Weapon>(true));
         }
 
         CurrentWeaponIndex = 0;

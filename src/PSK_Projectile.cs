@@ -247,7 +247,7 @@ public class PSK_Projectile : Photon.MonoBehaviour
 
         // The sweep catches surfaces that per-frame movement would step over. Only
         // potentialTargets layers are tested.
-        if (Physics.SphereCast(m_lastPosition, m_bulletThickness, m_transform.position - m_lastPosition, out m_lastHit, TOOLS.DistanceSqrMagnitude(m_transform.position, m_lastPosition), potentialTargets))
+        if (Physics.SphereCast(m_lastPosition, m_bulletThickness, m_transform.position - m_lastPosition, out m_lastHit, Vector3.Distance(m_transform.position, m_lastPosition), potentialTargets))
         {
             //Update Position;
             m_lastPosition = m_lastHit.point;

@@ -50,6 +50,7 @@ public class SurvivalManager : MonoBehaviour
             GameObject enemy = PhotonNetwork.Instantiate("Character Enemy", spawn.position, spawn.rotation, 0, new object[] { Random.Range(0, GAME.instance.Enemies.Length), 0, (int)Team.Enemies });
             enemy.GetComponent<Character>().m_PresetSpawn = true;
             m_toSpawn--;
+            GlobalVals.SurvivalMode_CurrentMonsters++;
         }
     }
 

@@ -120,6 +120,9 @@ public class UiHowToPlay : MonoBehaviour
 
     IEnumerator HTP_Shoot()
     {
+        while (!PlayerController.instance)
+            yield return null;
+
         createZombie(1);
 
         UiObjectiveBanner.instance.showMessage("Shoot the zombie!");

@@ -105,16 +105,21 @@ public class CombatTests : GameTest
 		PlayerController player = Shooter();
 		PSK_RigidbodyProjectile grenade = Projectile<PSK_RigidbodyProjectile>("Grenade", new PSK_ProjectileSurfaceInfo { Tag = "Blood", EnergyLoss = 1 });
 		grenade.ApplyConstantSpeed = false;
+		grenade.yForce = 1;
+		((ProjectileWeapon)player.GetCurrentWeapon()).ProjectileSpeed = 14;	// slower than 1 m a frame
 		grenade.destructionFX = "Boom";
 		grenade.gameObject.AddComponent<PSK_AreaOfEffectDamage>().Radius = 3;
 		BotController hit = Zombie(0, 6), beside = Zombie(2, 6), away = Zombie(8, 6);
 		player.SendMessage("animTriggerWeapon");
-		EngineHost.Run(0.2f);
+		EngineHost.Run(0.6f);
 		Assert.Equal(new[] { 80f, 80f, 100f }, new[] { hit.MyHp, beside.MyHp, away.MyHp });
 		vfx_Particle boom = Program.Find<vfx_Particle>();
 		Assert.True(Vector3.Distance(boom.transform.position, hit.transform.position) < 2);
 		EngineHost.Run(1);
 		Assert.False(boom.gameObject.activeSelf);
+		player.SendMessage("animTriggerWeapon");	// the pooled grenade again
+		EngineHost.Run(0.6f);
+		Assert.Equal(60, hit.MyHp);
 	}
 
 	[Fact]
@@ -166,7 +171,6 @@ public class CombatTests : GameTest
 		zombie.photonView.RPC("takeDirectDamage", PhotonTargets.All, 60, "drowned");
 		Assert.True(MatchTests.Logged("Zombie drowned"));
 
-		player.gameObject.AddComponent<Rigidbody>().isKinematic = true;
 		GameObject pit = World.Make("Pit");
 		pit.tag = "DeadZone";
 		pit.AddComponent<SphereCollider>().isTrigger = true;

@@ -35,7 +35,10 @@ public class TutorialTests : GameTest
 			go.SetActive(true);
 		});
 		Game().SetGameMode(GameType.Survival);
-		GAME.instance.LoadScene("Tutorial");
+		Map map = ScriptableObject.CreateInstance<Map>();
+		map.sceneName = "Tutorial";
+		GAME.instance.SetMap(map);
+		GAME.instance.JoinOrCreateMatch();
 	}
 
 	static GameObject Tip(GameObject parent)
@@ -126,6 +129,10 @@ public class TutorialTests : GameTest
 		PlayerController.instance.SetHp(90);
 		Expect("Shoot the zombie!");
 		Assert.False(UiHowToPlay.Restarted);
-		Assert.Single(Zombies());
+		BotController zombie = Assert.Single(Zombies());
+		PlayerController.instance.WeaponInaccuracy = 0;
+		PlayerController.instance.SendMessage("animTriggerWeapon");
+		EngineHost.Run(1);
+		Assert.True(zombie.MyHp <= 0);
 	}
 }
