@@ -73,7 +73,7 @@ public class AimController : MonoBehaviour {
     Transform FindMostInLineTarget()
     {
         Vector3 camForward = GlobalVals.CamTrans.TransformDirection(Vector3.forward);
-        Quaternion camQuat = Quaternion.Euler(camForward);
+        Quaternion camQuat = Quaternion.LookRotation(camForward);
 
 
         angle = 180; //create insane angle so that first player becomes inLine player
@@ -84,8 +84,10 @@ public class AimController : MonoBehaviour {
         for (int i = GlobalVals.aimAssist_potentialTargets.Count; i > 0; i--)
         {
             Transform tempPlayer = GlobalVals.aimAssist_potentialTargets[i - 1].trans;
+            if (!tempPlayer)
+                continue;
             Vector3 dir = tempPlayer.position - GlobalVals.CamTrans.position;
-            Quaternion rot = Quaternion.FromToRotation(dir, camForward);
+            Quaternion rot = Quaternion.LookRotation(dir);
 
             float tmpAngle = Quaternion.Angle(camQuat, rot);
             if (tmpAngle < angle)

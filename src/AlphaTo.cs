@@ -81,7 +81,8 @@ using System.Collections;
 			{
 				enabled = false;
 			}
-			playing = false;
+			// A looping run has already started the next cycle, which is playing.
+			playing = loop;
 		}
 		IEnumerator RewindFade()
 		{
@@ -108,6 +109,7 @@ using System.Collections;
 			{
 				enabled = false;
 			}
-			playing = false;
+			// A looping run has already started the next cycle, which is playing.
+			playing = loop;
 		}
 	}

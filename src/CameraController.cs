@@ -83,7 +83,7 @@ public class CameraController : MonoBehaviour
         if (!m_spectatedPlayer)
             return;
         
-        m_aimDamping = m_spectatedPlayer.GetCurrentWeapon().mIsSniping ? 0.5f : 1f;
+        m_aimDamping = m_spectatedPlayer.GetCurrentWeapon() && m_spectatedPlayer.GetCurrentWeapon().mIsSniping ? 0.5f : 1f;
         m_cameraRotationH = Mathf.Lerp(m_cameraRotationH, m_inputLook.x, Time.deltaTime * 10f);
         m_cameraRotationV = Mathf.Lerp(m_cameraRotationV, -m_inputLook.y, Time.deltaTime * 10f);
 

@@ -301,6 +301,10 @@ public class Character : Damageable {
         int selectedAvatarIndex = (int)photonView.instantiationData[0];
         MyTeam = (Team)photonView.instantiationData[2];
 
+        // The loadout copies under the hand go with the list, so they don't pile up on a reused avatar.
+        for (int i = 0; i < MyWeapons.Count; i++)
+            if (mAvatar && !mAvatar.PresetWeapon && MyWeapons[i])
+                Destroy(MyWeapons[i].gameObject);
         MyWeapons.Clear();
         MyCrosshairTargetID = -1;
         

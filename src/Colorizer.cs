@@ -31,7 +31,7 @@ public class Colorizer : MonoBehaviour
 		for (int i = 0; i < array.Length; i++)
 		{
 			Renderer renderer = array[i];
-			if (this.UseInstanceWhenNotEditorMode)
+			if (this.UseInstanceWhenNotEditorMode && Application.isPlaying)
 			{
 				// .material creates a per-renderer copy. .sharedMaterial edits the asset, which
 				// changes every user and persists in the editor.

@@ -98,14 +98,14 @@ public class Damageable : Photon.MonoBehaviour
         }
         m_Hp -= dmg;
 
-        if (MyHp <= 0)
+        if (MyHp <= 0 && m_lastAttacker)
         {
             m_lastAttacker.photonView.RPC("rpcConfirmKill", PhotonTargets.All, photonView.viewID);
             
             MessagesManager.instance.UpdateRemoteLog(m_lastAttacker.mNickname + " <Color=Red>Defeated</Color> " + mNickname);
         }
 
-        if (GAME.instance.SpectatedCharacter == this)
+        if (GAME.instance.SpectatedCharacter == this && m_lastAttacker)
         {
             HudManager.instance.AddOnscreenHitIndicator(m_lastAttacker.m_transform);
         }

@@ -40,6 +40,7 @@ public class FadeTo : MonoBehaviour {
         ResetToBeginning();
 		_lerpStartTime = Time.time;
         gameObject.SetActive(true);
+        StopAllCoroutines();    // one fade at a time, also when OnEnable just started one
         StartCoroutine(Fade());
 	}
 

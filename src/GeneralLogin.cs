@@ -1,3 +1,4 @@
+using System.Security.Cryptography;
 using UnityEngine;
 using Random = UnityEngine.Random;
 using UnityEngine.UI;
@@ -85,7 +86,10 @@ public class GeneralLogin : UiBase
 	{
 		PlayerPrefs.SetString("uName", mNameInputField.text);								//cache the username
 		if (mPasswordInputField != null)
-			PlayerPrefs.SetString("pWord", mPasswordInputField.text);
+		{
+			byte[] salt = RandomNumberGenerator.GetBytes(16);								//cache a salted hash of the password, never the password itself
+			PlayerPrefs.SetString("pWord", System.Convert.ToBase64String(salt) + ":" + System.Convert.ToBase64String(Rfc2898DeriveBytes.Pbkdf2(mPasswordInputField.text, salt, 100000, HashAlgorithmName.SHA256, 32)));
+		}
 		
 		MenuManager.instance.fieldName.text = mNameInputField.text;							//update the title's text
 		

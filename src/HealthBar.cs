@@ -8,6 +8,7 @@ public class HealthBar : MonoBehaviour
 
     public FadeTo mHealAnimation;
     private float m_lastHP;
+    private Character m_lastSpectated;
     public bool AutoHide = true;
     private CanvasGroup mCanvasGroup;
 
@@ -51,14 +52,15 @@ public class HealthBar : MonoBehaviour
         //update hp value
         mHealthValue.text = GAME.instance.SpectatedCharacter.MyHp.ToString("N0");
 
-        // do heal animation when heal
+        // do heal animation when heal, not when another character comes to be spectated
         if (m_lastHP != GAME.instance.SpectatedCharacter.MyHp)
         {
-            if (GAME.instance.SpectatedCharacter.MyHp > m_lastHP)
+            if (GAME.instance.SpectatedCharacter.MyHp > m_lastHP && m_lastSpectated == GAME.instance.SpectatedCharacter)
             {
                 mHealAnimation.enabled = true;
             }
             m_lastHP = GAME.instance.SpectatedCharacter.MyHp;
         }
+        m_lastSpectated = GAME.instance.SpectatedCharacter;
     }
 }

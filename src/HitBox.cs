@@ -17,7 +17,7 @@ public class HitBox : MonoBehaviour {
 	    {
             PhotonView PV = PhotonView.Find(info.ownerID);
 
-	        if (PV)
+	        if (PV && MyOwner)
             {
                 if (PV.GetComponent<Damageable>().MyTeam == MyOwner.MyTeam) //dont apply Damage between teammates.
                 {

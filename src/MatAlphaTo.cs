@@ -68,7 +68,8 @@ using System.Collections;
 			{
 				enabled = false;
 			}
-			playing = false;
+			// A looping run has already started the next cycle, which is playing.
+			playing = loop;
 		}
 		IEnumerator RewindFade()
 		{
@@ -89,6 +90,7 @@ using System.Collections;
 			{
 				enabled = false;
 			}
-			playing = false;
+			// A looping run has already started the next cycle, which is playing.
+			playing = loop;
 		}
 	}

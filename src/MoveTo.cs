@@ -36,7 +36,12 @@ public class MoveTo : MonoBehaviour {
 
 		public void ResetToBeginning()
 		{
-			transform.localPosition = From;
+			if(Ui){
+				m_rectTransform.anchoredPosition3D = From;
+			}
+			else{
+				transform.localPosition = From;
+			}
 		}
 
 		public void RewindToBeginning()

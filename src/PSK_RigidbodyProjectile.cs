@@ -88,9 +88,9 @@ public class PSK_RigidbodyProjectile : PSK_Projectile
         //If we should apply constant speed and have projectile speed, then move our bullet
         if (ApplyConstantSpeed && m_constantSpeed > 0)
         {
-            // A new impulse is added every physics step, so velocity keeps growing while
-            // ApplyConstantSpeed is on. Turn it off for plain thrown arcs.
-            m_rigidbody.AddForce(m_transform.forward * m_constantSpeed, ForceMode.Impulse);
+            // The velocity is held at the projectile speed along its facing. Turn it off for plain
+            // thrown arcs.
+            m_rigidbody.velocity = m_transform.forward * m_constantSpeed;
         }
         
     }

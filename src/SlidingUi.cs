@@ -25,7 +25,7 @@ public class SlidingUi : MonoBehaviour
     {
         var vectors = str.Split(','); //separate our vector 
         m_lastPosition = transform.localPosition;
-        m_nextPosition = new Vector3(float.Parse(vectors[0]), float.Parse(vectors[1]), transform.localPosition.z);
+        m_nextPosition = new Vector3(float.Parse(vectors[0], System.Globalization.CultureInfo.InvariantCulture), float.Parse(vectors[1], System.Globalization.CultureInfo.InvariantCulture), transform.localPosition.z);
         StopAllCoroutines();
         StartCoroutine(DoSlide());
     }

@@ -23,6 +23,12 @@ public class SpinFor : MonoBehaviour {
 			StartCoroutine(Spin());
 		}
 
+		void OnDisable ()
+		{
+			// Disabling doesn't stop a coroutine by itself; OnEnable starts a new one.
+			StopAllCoroutines();
+		}
+
 		public void ResetToBeginning()
 		{
 			transform.localRotation = StartRot;
@@ -37,10 +43,10 @@ public class SpinFor : MonoBehaviour {
 			{
 				float timeSinceStarted = Time.time - _lerpStartTime;				
 				Perc = (timeSinceStarted / Duration);
-				accelPerc = (timeSinceStarted / AccelDuration);
+				accelPerc = (Time.deltaTime / AccelDuration);
 
 				// Each frame adds accelPerc, so with AccelDuration 1 and 0.1 s frames accel goes
-				// 0.1, 0.3, 0.6, 1.0.
+				// 0.1, 0.2, 0.3 ... 1.0.
 				accel = Mathf.MoveTowards(accel, 1.0f, accelPerc);				
 				transform.localEulerAngles += new Vector3(SpinSpeed.x * accel , SpinSpeed.y * accel, SpinSpeed.z * accel  ) * Time.deltaTime ;
 			

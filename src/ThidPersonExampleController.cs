@@ -38,6 +38,7 @@ public class ThidPersonExampleController : MonoBehaviour
 
 
             _transform.forward = movementDirection;
+            movementDirection *= MovementSpeed;
         }
 
         // Gravity is added as a fixed downward velocity every frame and does not build up over

@@ -175,6 +175,7 @@ public class UiHowToPlay : MonoBehaviour
     IEnumerator HTP_Look()
     {
         UiObjectiveBanner.instance.showMessage("Swipe to look around.");
+        m_inputSkipped = false;
         while (!m_inputSkipped)
             yield return null;
 
@@ -203,10 +204,12 @@ public class UiHowToPlay : MonoBehaviour
         createZombie(mTutorialZombies);
 
         UiObjectiveBanner.instance.showMessage("More zombies are coming!");
+        m_inputSkipped = false;
         while (!m_inputSkipped)
             yield return null;
 
         UiObjectiveBanner.instance.showMessage("AIM and SHOOT the zombies!");
+        m_inputSkipped = false;
         while (!m_inputSkipped)
             yield return null;
 
@@ -234,6 +237,7 @@ public class UiHowToPlay : MonoBehaviour
     IEnumerator HTP_Move()
     {
         UiObjectiveBanner.instance.showMessage("Swipe to move.");
+        m_inputSkipped = false;
         while (!m_inputSkipped)
             yield return null;
 

@@ -63,6 +63,7 @@ public class UiHudHitIndicator : MonoBehaviour {
 		}
 
 		target = null;
+		spectated = null;
 		targetPos = pos;
 		_lifetime = staticLifeTime;
 	}

@@ -19,6 +19,12 @@ public class ShakeFor : MonoBehaviour {
 			Invoke("Init", Delay);
 		}
 
+		void OnDisable ()
+		{
+			// Disabling doesn't stop a running shake by itself; OnEnable starts a new one.
+			StopAllCoroutines();
+		}
+
 
 		void Init()
 		{
@@ -43,6 +49,7 @@ public class ShakeFor : MonoBehaviour {
 				Perc -= Time.deltaTime;
 				yield return null;
 			}
+			ResetToBeginning();
 			if(Repeatrate > 0){
 				yield return new WaitForSeconds(Repeatrate);
 				StartCoroutine("Shake");

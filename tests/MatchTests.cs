@@ -131,6 +131,7 @@ public class MatchTests : GameTest
 		while (player.MyHp <= 0)
 			EngineHost.Frame();
 		Assert.True(player.GetCurrentWeapon().gameObject.activeSelf && player.MyColliders[0].GetComponent<HitBox>());
+		Assert.Equal(player.MyWeapons.Count, player.GetComponentsInChildren<Weapon>(true).Length);	// the last life's copies are gone
 		player.takeDirectDamage(50, "fell");
 		Assert.Equal(100, player.MyHp);
 		EngineHost.Run(0.2f);

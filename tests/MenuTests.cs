@@ -61,6 +61,7 @@ public class MenuTests : GameTest
 		Assert.False(login);
 		string saved = PlayerPrefs.GetString("uName");
 		Assert.StartsWith("Guest", saved);
+		Assert.DoesNotContain("secret", PlayerPrefs.GetString("pWord"));	// only a salted hash is kept
 		Assert.Equal(saved, menu.fieldName.text);
 
 		menu = Menu();

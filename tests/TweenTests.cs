@@ -95,7 +95,7 @@ public class TweenTests : GameTest
 		SpinFor spin = Tween<SpinFor>(root);
 		spin.Duration = 0.5f;
 		spin.SpinSpeed = new Vector3(0, 90, 0);
-		spin.AccelDuration = 0.01f;
+		spin.AccelDuration = 0.5f;	// speeds up evenly through the whole spin
 		ShakeFor shake = Tween<ShakeFor>(root);
 		shake.Delay = 0.6f;
 		shake.Duration = 0.5f;
@@ -120,9 +120,16 @@ public class TweenTests : GameTest
 
 		EngineHost.Run(0.6f);
 		Assert.Equal(new Vector3(5, 0, 0), curve.transform.localPosition);
-		Assert.InRange(spin.transform.localEulerAngles.y, 40f, 50f);
+		Assert.InRange(spin.transform.localEulerAngles.y, 21f, 26f);
+		Assert.Equal(Vector3.zero, shake.transform.localPosition);	// back at the centre after the burst
 		foreach (MonoBehaviour t in new MonoBehaviour[] { curve, spin, shake })
 			Assert.False(t.enabled);
+		spin.loop = spin.enabled = true;
+		EngineHost.Run(0.5f);
+		spin.enabled = false;
+		float at = spin.transform.localEulerAngles.y;
+		EngineHost.Run(0.5f);
+		Assert.Equal(at, spin.transform.localEulerAngles.y);	// a disabled loop stands still
 	}
 
 	[Fact]

@@ -41,9 +41,9 @@ namespace CustomJoystick
                 bestDot = dot;
             }
 
-            // The chosen axis is changed into camera-local space, then flattened and normalized.
-            // Movement is therefore exactly one unit per second.
-            var direction = _mainCameraTransform.InverseTransformDirection(bestDirection);
+            // The chosen axis is turned from the camera's view into world space, then flattened and
+            // normalized. Movement is therefore exactly one unit per second.
+            var direction = _mainCameraTransform.TransformDirection(bestDirection);
             direction.y = 0;
             direction.Normalize();
 
