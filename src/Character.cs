@@ -302,9 +302,10 @@ public class Character : Damageable {
         MyTeam = (Team)photonView.instantiationData[2];
 
         // The loadout copies under the hand go with the list, so they don't pile up on a reused avatar.
-        for (int i = 0; i < MyWeapons.Count; i++)
-            if (mAvatar && !mAvatar.PresetWeapon && MyWeapons[i])
-                Destroy(MyWeapons[i].gameObject);
+        if (mAvatar && !mAvatar.PresetWeapon)
+            for (int i = 0; i < MyWeapons.Count; i++)
+                if (MyWeapons[i])
+                    Destroy(MyWeapons[i].gameObject);
         MyWeapons.Clear();
         MyCrosshairTargetID = -1;
         
