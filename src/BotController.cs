@@ -102,7 +102,7 @@ public class BotController : Character
             if (m_characterAvatar.RandomlyMirror)
             {
                 // Random.Range with ints excludes the maximum, so this is a 50% chance.
-                MyAnimator.SetBool("Mirrored", Random.Range(0, 2) == 0 ? true : false);
+                MyAnimator.SetBool("Mirrored", Random.Range(0, 2) == 0);
             }
 
             m_isInitialized = true;
@@ -585,7 +585,7 @@ public class BotController : Character
     {
         // A point with no walkable NavMesh within 2 units is ignored, and the previous destination
         // stays.
-        if (NavMesh.SamplePosition(pos, out NavMeshHit hit, 2.0f, (int)m_characterAvatar.WalkableLayers))
+        if (NavMesh.SamplePosition(pos, out NavMeshHit hit, 2.0f, m_characterAvatar.WalkableLayers))
         {
             m_navAgent.SetDestination(hit.position);
         }
@@ -597,7 +597,7 @@ public class BotController : Character
 
         randomDirection.y = m_transform.position.y;
 
-        SetDestination(TOOLS.RandomNavSphere(m_transform.position + new Vector3(0, 25, 0), 50, (int)m_characterAvatar.WalkableLayers));
+        SetDestination(TOOLS.RandomNavSphere(m_transform.position + new Vector3(0, 25, 0), 50, m_characterAvatar.WalkableLayers));
     }
 
     void OnMatchEnd()

@@ -159,13 +159,13 @@ public class CameraController : MonoBehaviour
         Vector3 rayOrigin = new Vector3(m_cameraPosition.x, m_cameraPosition.y, m_cameraPosition.z) - VerticalOffset;
         RaycastHit hit;
 
-        if(Physics.Raycast(m_spectatedPlayer.MyCameraPivot.position, rayOrigin - m_spectatedPlayer.MyCameraPivot.position, out hit, Vector3.Distance(m_spectatedPlayer.MyCameraPivot.position, rayOrigin), (int)mCameraCollisionMask))
+        if(Physics.Raycast(m_spectatedPlayer.MyCameraPivot.position, rayOrigin - m_spectatedPlayer.MyCameraPivot.position, out hit, Vector3.Distance(m_spectatedPlayer.MyCameraPivot.position, rayOrigin), mCameraCollisionMask))
         {
             rayOrigin = m_spectatedPlayer.MyCameraPivot.position + (rayOrigin - m_spectatedPlayer.MyCameraPivot.position).normalized * hit.distance * 0.75f;
         }
 
         bool hitValid = false;
-        if (Physics.Raycast(rayOrigin, targetCameraPos - rayOrigin, out mCameraRCH, Offset.z, (int)mCameraCollisionMask))
+        if (Physics.Raycast(rayOrigin, targetCameraPos - rayOrigin, out mCameraRCH, Offset.z, mCameraCollisionMask))
         {
             zRaycastDistance = Vector3.Distance(rayOrigin, mCameraRCH.point) - m_CameraWallOffset;
             hitValid = true;
@@ -204,7 +204,7 @@ public class CameraController : MonoBehaviour
     void UpdateAiming()
     {
         bool isAutoAimTarget = false;
-        RaycastHit[] hits = Physics.RaycastAll(mTransform.position, mTransform.forward, Mathf.Infinity, (int)CrosshairTargetsMask);
+        RaycastHit[] hits = Physics.RaycastAll(mTransform.position, mTransform.forward, Mathf.Infinity, CrosshairTargetsMask);
         foreach (RaycastHit rch in hits.OrderBy(x => x.distance))
         {
             Vector3 hitPositionLocalPosition = m_spectatedPlayer.MyTransform.InverseTransformPoint(rch.point);

@@ -103,7 +103,7 @@ public class CharacterMenu : UiBase
         if (m_currentCharPreview)			                            // do we already have a character in the preview box?
             Destroy(m_currentCharPreview);
 
-        m_currentCharPreview = (GameObject)Instantiate(INVENTORY.instance.Characters[m_currentCharID], CharacterPreview.position, CharacterPreview.rotation);
+        m_currentCharPreview = Instantiate(INVENTORY.instance.Characters[m_currentCharID], CharacterPreview.position, CharacterPreview.rotation);
         m_currentCharShopData = m_currentCharPreview.GetComponent<ShopItem>();                                                                      //Instanitate our char
 
         if (playTaunt)
@@ -112,7 +112,7 @@ public class CharacterMenu : UiBase
         if (CreateWeaponPreview)                                                                                                                    //should i show an example weapon?
         {
             int w = PlayerPrefs.GetInt("CurrWeap", 0);																                          //Get our weapon 
-            GameObject tmpWeap = (GameObject)Instantiate(INVENTORY.instance.Weapons[w], Vector3.zero, Quaternion.identity);                          //Instanitate our weapon
+            GameObject tmpWeap = Instantiate(INVENTORY.instance.Weapons[w], Vector3.zero, Quaternion.identity);                          //Instanitate our weapon
             Destroy(tmpWeap.GetComponent<ShopUiObject>());                                                                                          //we dont need this
 
             //attach the weapon to our hand

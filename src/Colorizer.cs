@@ -25,12 +25,11 @@ public class Colorizer : MonoBehaviour
 
 	private void ChangeColor(GameObject effect, Color color)
 	{
-		Renderer[] componentsInChildren = effect.GetComponentsInChildren<Renderer>();
+		Renderer[] renderers = effect.GetComponentsInChildren<Renderer>();
 		Material material = null;
-		Renderer[] array = componentsInChildren;
-		for (int i = 0; i < array.Length; i++)
+		for (int i = 0; i < renderers.Length; i++)
 		{
-			Renderer renderer = array[i];
+			Renderer renderer = renderers[i];
 			if (this.UseInstanceWhenNotEditorMode && Application.isPlaying)
 			{
 				// .material creates a per-renderer copy. .sharedMaterial edits the asset, which
@@ -41,17 +40,17 @@ public class Colorizer : MonoBehaviour
 			{
 				material = renderer.sharedMaterial;
 			}
-			if (!(material == null) && material.HasProperty("_TintColor"))
+			if (material != null && material.HasProperty("_TintColor"))
 			{
 				// Keeps the material's own alpha; only the RGB follows TintColor.
 				color.a = material.GetColor("_TintColor").a;
 				material.SetColor("_TintColor", color);
 			}
 		}
-		Light componentInChildren = effect.GetComponentInChildren<Light>();
-		if (componentInChildren != null)
+		Light light = effect.GetComponentInChildren<Light>();
+		if (light != null)
 		{
-			componentInChildren.color = color;
+			light.color = color;
 		}
 	}
 }

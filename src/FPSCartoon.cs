@@ -13,7 +13,7 @@ public class FPSCartoon : MonoBehaviour
     private void Awake()
     {
         this.guiStyleHeader.fontSize = 14;
-        this.guiStyleHeader.normal.textColor = new Color(1f, 1f, 1f);
+        this.guiStyleHeader.normal.textColor = Color.white;
     }
 
     private void OnGUI()
@@ -27,9 +27,9 @@ public class FPSCartoon : MonoBehaviour
         this.frames++;
         // timeleft starts at 0, so the first frame reports 1. After that it shows the frames
         // counted in roughly the last second.
-        if ((double)this.timeleft <= 0.0)
+        if (this.timeleft <= 0f)
         {
-            this.fps = (float)this.frames;
+            this.fps = this.frames;
             this.timeleft = 1f;
             this.frames = 0;
         }

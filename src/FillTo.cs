@@ -34,7 +34,7 @@ using UnityEngine.UI;
 		/// </summary>
 		public void ResetToBeginning()
 		{
-			(image as Image).fillAmount =  From;
+			image.fillAmount =  From;
 		}
 		public void RewindToBeginning()
 		{
@@ -49,7 +49,7 @@ using UnityEngine.UI;
 			{
 				// Image clamps fillAmount to 0..1, so From or To outside that range add nothing.
 				Perc  += Time.deltaTime;
-				(image as Image).fillAmount =  Mathf.Lerp(From, To, Curve.Evaluate(Perc / Duration)) ;
+				image.fillAmount =  Mathf.Lerp(From, To, Curve.Evaluate(Perc / Duration)) ;
 				yield return null;
 			}
 			if(disableAfter)
@@ -65,7 +65,7 @@ using UnityEngine.UI;
 			while (Perc > 0)
 			{
 				Perc  -= Time.deltaTime;
-				(image as Image).fillAmount =  Mathf.Lerp(From, To, Curve.Evaluate(Perc / Duration)) ;
+				image.fillAmount =  Mathf.Lerp(From, To, Curve.Evaluate(Perc / Duration)) ;
 				yield return null;
 			}
 			if(disableAfter)

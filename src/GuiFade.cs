@@ -36,7 +36,7 @@ using UnityEngine.UI;
 		public void ResetToBeginning()
 		{
 			Color temp = img.color;
-			(img as Image).color =  new Color(temp.r, temp.g, temp.b, Curve.Evaluate(0));
+			img.color =  new Color(temp.r, temp.g, temp.b, Curve.Evaluate(0));
 					
 		}
 		public void RewindToBeginning()
@@ -55,11 +55,11 @@ using UnityEngine.UI;
 			while (t < Duration)
 			{
 				t  += Time.deltaTime;			
-				(img as Image).color = new Color(tmp.r, tmp.g, tmp.b, Curve.Evaluate(t / Duration));			
+				img.color = new Color(tmp.r, tmp.g, tmp.b, Curve.Evaluate(t / Duration));			
 				yield return null;
 			}
 			if(hideImageAfter){
-				(img as Image).enabled = false;				
+				img.enabled = false;				
 			}
 			if(disableAfter)
 			{
@@ -76,11 +76,11 @@ using UnityEngine.UI;
 			while (t > 0)
 			{
 				t  -= Time.deltaTime;									
-				(img as Image).color = new Color(tmp.r, tmp.g, tmp.b, Curve.Evaluate(t / Duration ));
+				img.color = new Color(tmp.r, tmp.g, tmp.b, Curve.Evaluate(t / Duration ));
 				yield return null;
 			}
 			if(hideImageAfter){
-				(img as Image).enabled = false;				
+				img.enabled = false;				
 			}
 			if(disableAfter)
 			{

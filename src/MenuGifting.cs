@@ -105,7 +105,7 @@ public class MenuGifting : MonoBehaviour
             SetRewardTime(TestMode ? 0 : 720);   //twelve hours
             if (Random.Range(0, 100) > 25)      //75% chance for coins
             {
-                GameObject go = (GameObject)Instantiate(uiCoinReward);              //show item reward
+                GameObject go = Instantiate(uiCoinReward);              //show item reward
                 go.GetComponent<CoinRewardPopup>().CoinsAwarded = Random.Range(MinCoinReward, MaxCoinReward); //set the amount
             }
             else

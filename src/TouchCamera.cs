@@ -71,7 +71,7 @@ public class TouchCamera : MonoBehaviour
                 // The cross product divided by both lengths is the sine of the turn angle. Clamp
                 // stops rounding from pushing Asin past ±1, and the divisor converts radians to
                 // degrees.
-                transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1, 1)) / 0.0174532925f));
+                transform.localRotation *= Quaternion.Euler(new Vector3(0, 0, Mathf.Asin(Mathf.Clamp((oldTouchVector.y * newTouchVector.x - oldTouchVector.x * newTouchVector.y) / oldTouchDistance / newTouchDistance, -1, 1)) / Mathf.Deg2Rad));
                 // Spreading the fingers from 100 to 200 px halves orthographicSize.
                 camera.orthographicSize *= oldTouchDistance / newTouchDistance;
                 transform.position -= transform.TransformDirection((newTouchPositions[0] + newTouchPositions[1] - screen)
