@@ -5,22 +5,22 @@ public class CFX_AutoStopLoopedEffect : MonoBehaviour
 {
     public float effectDuration = 2.5f;
 
-    private float d;
+    private float timeLeft;
 
     private void OnEnable()
     {
         // Reset on enable so a pooled or reactivated effect runs its full duration again.
-        this.d = this.effectDuration;
+        this.timeLeft = this.effectDuration;
     }
 
     private void Update()
     {
-        if (this.d > 0f)
+        if (this.timeLeft > 0f)
         {
-            this.d -= Time.deltaTime;
-            if (this.d <= 0f)
+            this.timeLeft -= Time.deltaTime;
+            if (this.timeLeft <= 0f)
             {
-                // Stop(true) also stops child systems and lets live particles fade out. d is then
+                // Stop(true) also stops child systems and lets live particles fade out. timeLeft is then
                 // at or below 0, so this runs only once per enable.
                 base.GetComponent<ParticleSystem>().Stop(true);
                 CFX_Demo_Translate component = base.gameObject.GetComponent<CFX_Demo_Translate>();

@@ -256,7 +256,7 @@ public class Character : Damageable {
     }
 
     [PunRPC]
-    public void rpcConfirmKill(int vctmID)
+    public void rpcConfirmKill(int victimID)
     {
         mKills++;
         mScore += 10;
@@ -264,10 +264,10 @@ public class Character : Damageable {
 
         if (!IsBot && photonView.isMine)
         {
-            PhotonView vctmView = PhotonView.Find(vctmID);
-            if (vctmView)
+            PhotonView victimView = PhotonView.Find(victimID);
+            if (victimView)
             {
-                MessagesManager.instance.UpdateLocalLog(string.Format("You <color=red>{0}</color> {1}", "Defeated", vctmView.GetComponent<Damageable>().MyNickname), 10);
+                MessagesManager.instance.UpdateLocalLog(string.Format("You <color=red>{0}</color> {1}", "Defeated", victimView.GetComponent<Damageable>().MyNickname), 10);
             }
         }
         if (GAME.instance.CurrentMode.Type == GameType.Deathmatch || (GAME.instance.CurrentMode.Type == GameType.Survival && Random.Range(0, 4) < 1))

@@ -79,7 +79,7 @@ public class Damageable : Photon.MonoBehaviour
     }
 
     [PunRPC]
-    public void takeDamage(float dmg, int atkrID, Vector3 pos)
+    public void takeDamage(float dmg, int attackerID, Vector3 pos)
     {
         if (MyHp <= 0 || !CanTakeDamage())
             return;
@@ -87,7 +87,7 @@ public class Damageable : Photon.MonoBehaviour
         m_lastDamageInfo.Position = pos;
         m_lastDamageInfo.m_DamageForce = Mathf.Clamp(dmg, 30, 70);
 
-        PhotonView attackerView = PhotonView.Find(atkrID);
+        PhotonView attackerView = PhotonView.Find(attackerID);
         if (attackerView != null)
         {
             Damageable attacker = attackerView.GetComponent<Damageable>();

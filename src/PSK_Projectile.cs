@@ -86,19 +86,19 @@ public class PSK_Projectile : Photon.MonoBehaviour
     /// Base ignores projectileID; subclasses assign it to their PhotonView so RPCs reach the same
     /// shot on every client.
     /// </summary>
-    public virtual void Setup(Character p, Vector3 pos, Quaternion rot, int projectileID)
+    public virtual void Setup(Character owner, Vector3 pos, Quaternion rot, int projectileID)
     {
         //This is just to replicate the raycasthit Setup -Does nothing in here by default, but can be overriden for other types.
-        Setup(p, pos, rot);
+        Setup(owner, pos, rot);
     }
 
     /// <summary>
     /// Setup this projectile. 
     /// </summary>
-    /// <param name="p">The owner Character.</param>
+    /// <param name="owner">The owner Character.</param>
     /// <param name="pos">Initial Position in world space</param>
     /// <param name="rot">Initial Rotation in world space</param>
-    public virtual void Setup(Character p, Vector3 pos, Quaternion rot)
+    public virtual void Setup(Character owner, Vector3 pos, Quaternion rot)
     {
         //Do we need to initialise this script?
         if (!m_isInitialised)
@@ -115,9 +115,9 @@ public class PSK_Projectile : Photon.MonoBehaviour
             m_areaOfEffectDamage = GetComponent<PSK_AreaOfEffectDamage>();
         }
         //Store our owner character and get their weapon
-        m_owner = p;
+        m_owner = owner;
         // Throws InvalidCastException if the owner's current weapon is not a ProjectileWeapon.
-        m_weapon = (ProjectileWeapon)p.GetCurrentWeapon();
+        m_weapon = (ProjectileWeapon)owner.GetCurrentWeapon();
 
         //Reset our list of hit colliders
         m_hitColliders.Clear();
@@ -141,7 +141,7 @@ public class PSK_Projectile : Photon.MonoBehaviour
         m_constantSpeed = m_weapon.ProjectileSpeed;
 
         //Set dmg info
-        m_dmgInfo.Damage = p.GetCurrentWeapon().Damage;
+        m_dmgInfo.Damage = owner.GetCurrentWeapon().Damage;
         m_dmgInfo.ownerID = this.m_owner.photonView.viewID;
         m_dmgInfo.DamageType = this.m_weapon.mID;
 

@@ -6,9 +6,9 @@ using UnityEngine;
 /// </summary>
 public class PSK_RaycastProjectile : PSK_Projectile
 {
-    public override void Setup(Character p, Vector3 pos, Quaternion rot, int projectileID)
+    public override void Setup(Character owner, Vector3 pos, Quaternion rot, int projectileID)
     {
-        base.Setup(p, pos, rot, projectileID);
+        base.Setup(owner, pos, rot, projectileID);
         // projectileID must match on all clients for rpcDestroy and rpcRemove to reach this shot.
         this.photonView.viewID = projectileID;
     }
@@ -16,13 +16,13 @@ public class PSK_RaycastProjectile : PSK_Projectile
     /// <summary>
     /// Setup this projectile. Set up the raycast information, inherited velocity and add additional forces.
     /// </summary>
-    /// <param name="p">The owner Character.</param>
+    /// <param name="owner">The owner Character.</param>
     /// <param name="pos">Initial Position in world space</param>
     /// <param name="rot">Initial Rotation in world space</param>
-    public override void Setup(Character p, Vector3 pos, Quaternion rot)
+    public override void Setup(Character owner, Vector3 pos, Quaternion rot)
     {
         
-        base.Setup(p, pos, rot);
+        base.Setup(owner, pos, rot);
         if (!m_isInitialised)
         {
             m_isInitialised = true;

@@ -8,9 +8,9 @@ public class PSK_RigidbodyProjectile : PSK_Projectile
     [Tooltip("Vertical force added on creation: useful to make arcing projectiles. eg. grenades")]
     public float yForce;                                                    //Vertical force added on creation: useful to make arcing projectiles. eg. grenades
 
-    public override void Setup(Character p, Vector3 pos, Quaternion rot, int projectileID)
+    public override void Setup(Character owner, Vector3 pos, Quaternion rot, int projectileID)
     {
-        base.Setup(p, pos, rot, projectileID );
+        base.Setup(owner, pos, rot, projectileID );
         // Same view-id rule as the raycast projectile: the id must match on every client.
         photonView.viewID = projectileID;
     }
@@ -18,12 +18,12 @@ public class PSK_RigidbodyProjectile : PSK_Projectile
     /// <summary>
     /// Setup this projectile. Set up the raycast information, inherited velocity and add additional forces.
     /// </summary>
-    /// <param name="p">The owner Character.</param>
+    /// <param name="owner">The owner Character.</param>
     /// <param name="pos">Initial Position in world space</param>
     /// <param name="rot">Initial Rotation in world space</param>
-    public override void Setup(Character p, Vector3 pos, Quaternion rot)
+    public override void Setup(Character owner, Vector3 pos, Quaternion rot)
     {
-        base.Setup(p, pos, rot);
+        base.Setup(owner, pos, rot);
         if (!m_isInitialised)
         {
             //rigidbodyProjectiles use a rigidbody, so see if we have one

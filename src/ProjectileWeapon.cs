@@ -23,9 +23,9 @@ public class ProjectileWeapon : Weapon
     public override void OnNetWeaponFired(Vector3 pos, Vector3 dir, int seed, int projectileID)
     {
         // The seed gives the same spread on every client.
-        System.Random r = new System.Random(seed);
-        float s = Owner.WeaponInaccuracy;
-        Quaternion spread = Quaternion.Euler(((float)r.NextDouble() * 2 - 1) * s, ((float)r.NextDouble() * 2 - 1) * s, 0);
+        System.Random random = new System.Random(seed);
+        float inaccuracy = Owner.WeaponInaccuracy;
+        Quaternion spread = Quaternion.Euler(((float)random.NextDouble() * 2 - 1) * inaccuracy, ((float)random.NextDouble() * 2 - 1) * inaccuracy, 0);
 
         GameObject g = PoolManager.Spawn(ProjectilePrefabName);
         PSK_Projectile p = g.GetComponent<PSK_Projectile>();

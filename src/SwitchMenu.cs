@@ -9,12 +9,12 @@ public class SwitchMenu : MonoBehaviour {
 	{
 		if (DestroyAllCards)
 		{
-			GameObject[] go = (GameObject[])FindObjectsOfType(typeof(GameObject));
+			GameObject[] objects = (GameObject[])FindObjectsOfType(typeof(GameObject));
 			
-			foreach (GameObject goy in go)
+			foreach (GameObject go in objects)
 				
-				if (goy.CompareTag("Card"))
-					Destroy(goy);
+				if (go.CompareTag("Card"))
+					Destroy(go);
 
 		}
 

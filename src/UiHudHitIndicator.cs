@@ -159,11 +159,11 @@ public class UiHudHitIndicator : MonoBehaviour {
 				float width = rect.sizeDelta.x;
 				float height = rect.sizeDelta.y;
 
-				float yScale = pos.x / camera.pixelWidth;
-				float xScale = pos.y / camera.pixelHeight;
+				float xScale = pos.x / camera.pixelWidth;
+				float yScale = pos.y / camera.pixelHeight;
 
 				mTrans.localPosition = pos;
-				Debug.Log("onscreen" + yScale + " ," + xScale);
+				Debug.Log("onscreen" + xScale + " ," + yScale);
 			}
 			else
 			{

@@ -50,8 +50,8 @@ public class Weapon : MonoBehaviour
 
     void Update()
     {
-        Character o = Owner;
-        if (!o || !o.photonView.isMine || o.MyHp <= 0 || !TriggerPressed || m_reloading || Time.time < m_nextFireTime || GAME.instance.CurrentState == GameState.End)
+        Character owner = Owner;
+        if (!owner || !owner.photonView.isMine || owner.MyHp <= 0 || !TriggerPressed || m_reloading || Time.time < m_nextFireTime || GAME.instance.CurrentState == GameState.End)
             return;
 
         if (AmmoInClip <= 0)
@@ -62,7 +62,7 @@ public class Weapon : MonoBehaviour
 
         AmmoInClip--;
         m_nextFireTime = Time.time + FireRate;
-        o.photonView.RPC("rpcFireAnim", PhotonTargets.All);
+        owner.photonView.RPC("rpcFireAnim", PhotonTargets.All);
         // The game fires on the fire clip's "animTriggerWeapon" event; no clips play here, so fire now.
         TriggerWeapon();
     }
@@ -115,24 +115,24 @@ public class Weapon : MonoBehaviour
     /// </summary>
     public virtual void TriggerWeapon()
     {
-        Character o = Owner;
-        if (!o || (ServerOnly ? !PhotonNetwork.isMasterClient : !o.photonView.isMine))
+        Character owner = Owner;
+        if (!owner || (ServerOnly ? !PhotonNetwork.isMasterClient : !owner.photonView.isMine))
             return;
 
-        Transform origin = o.BulletOrigin ? o.BulletOrigin : myBulletOrigin;
-        Vector3 dir = o.CrosshairPosition != Vector3.zero ? (o.CrosshairPosition - origin.position).normalized : origin.forward;
-        o.photonView.RPC("OnSyncFireWeapon", PhotonTargets.All, origin.position, dir, Random.Range(0, 100000), PhotonNetwork.AllocateViewID());
+        Transform origin = owner.BulletOrigin ? owner.BulletOrigin : myBulletOrigin;
+        Vector3 dir = owner.CrosshairPosition != Vector3.zero ? (owner.CrosshairPosition - origin.position).normalized : origin.forward;
+        owner.photonView.RPC("OnSyncFireWeapon", PhotonTargets.All, origin.position, dir, Random.Range(0, 100000), PhotonNetwork.AllocateViewID());
     }
 
     //rpcFireAnim, on every client
     public void playUseAnim()
     {
-        Character o = Owner;
-        if (!o)
+        Character owner = Owner;
+        if (!owner)
             return;
-        if (o.MyAnimator)
-            o.MyAnimator.SetTrigger("Fire");
-        if (HudManager.instance && GAME.instance.SpectatedCharacter == o)
+        if (owner.MyAnimator)
+            owner.MyAnimator.SetTrigger("Fire");
+        if (HudManager.instance && GAME.instance.SpectatedCharacter == owner)
             HudManager.instance.OnWeaponFired();
     }
 
