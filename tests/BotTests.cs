@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Job 15: the bots.
+// The bots.
 public class BotTests : GameTest
 {
 	public BotTests()

@@ -1,7 +1,7 @@
 using UnityEngine;
 using Xunit;
 
-// Jobs 12 and 13: shots, projectiles, damage and death.
+// Shots, projectiles, damage and death.
 public class CombatTests : GameTest
 {
 	public CombatTests()

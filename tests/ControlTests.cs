@@ -30,7 +30,7 @@ public class ControlTests : GameTest
 		EngineHost.SetAxis("Horizontal", 1);
 		EngineHost.SetButton("Jump", true);
 		EngineHost.Run(1);
-		// S18: pushing right moves right.
+		// Pushing right moves right.
 		Assert.Equal(1f, fourWay.position.x, 0.02f);
 		Assert.Equal(10f, third.position.x, 0.2f);	// at its MovementSpeed
 		Assert.True(third.forward == Vector3.right);

@@ -134,7 +134,7 @@ public class HudTests : GameTest
 		UiHudHitIndicator ind = PoolManager.Spawn("hudHitIndicator").GetComponent<UiHudHitIndicator>();
 		ind.Setup(target);
 		EngineHost.Frame();
-		Vector3 pos = ind.transform.localPosition;	// on screen: at the target's screen point (S10)
+		Vector3 pos = ind.transform.localPosition;	// on screen: at the target's screen point
 		Assert.True(pos.x > 0 && pos.x < 1280 && pos.y > 0 && pos.y < 720);
 
 		target.position = new Vector3(0, 1, -40);

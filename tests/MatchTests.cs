@@ -3,7 +3,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
 
-// Jobs 10, 11, 14 and 16-19: the match start, the player, respawn and score, waves, camera, aim helpers, avatar.
+// The match start, the player, respawn and score, waves, camera, aim helpers, avatar.
 public class MatchTests : GameTest
 {
 	public MatchTests()

@@ -118,7 +118,7 @@ public class OverlayTests : GameTest
 		Assert.Equal("10", entry.refScore.text);
 		Assert.EndsWith("<Color=Red>Defeated</Color> Zombie", remote.transform.GetChild(0).GetComponent<Text>().text);
 
-		// S14: at most MaxMessages entries.
+		// At most MaxMessages entries.
 		for (int i = 0; i < 6; i++)
 		{
 			MessagesManager.instance.UpdateLocalLog("kill", 10);
